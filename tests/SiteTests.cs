@@ -13,7 +13,7 @@ namespace Affiche.Tests
 {
     public class SiteTests
     {
-        private static readonly string Upload = AppDomain.CurrentDomain.BaseDirectory + "../../../../src/App_Data/Upload/";
+        private static readonly string Upload = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../src/App_Data/Upload/");
         private readonly HttpClient _client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri("http://127.0.0.1:8080/Affiche/") };
         private string _page;
 
@@ -90,6 +90,58 @@ namespace Affiche.Tests
             Add("a5", "静", "2026-03-01", isRound: 0);
             Send("Default.aspx");
             Assert.Equal(new[] { "新", "旧" }, Names("new.gif' style='border:0px'/>([^&]*)&"));
+        }
+
+        [Fact]
+        public void PublishSavesOnceThenUpdatesWithItsAttachment()
+        {
+            Send("FrmAffiche.aspx?AfficheId=");
+            Assert.Contains("value=\"张三\"", _page);
+            Assert.Contains("value=\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"", _page);
+            Assert.Contains("<option value=\"秘密\">", _page);
+            string[] fields = { "txtUserName", "张三", "txtAfficheDT", "2026-12-01", "txtAfficheName", "通知", "ddlSecurity", "内部",
+                "txtKeyword", "会议", "txtContent", "明天开会", "State", "rdbtnTrue", "cbIsRound", "on", "file", "hello", "ImageButton1.x", "1", "ImageButton1.y", "1" };
+            Send("FrmAffiche.aspx?AfficheId=", fields);
+            Assert.Equal("通知|办公室|zhangsan|会议|内部|1|1", Sql("SELECT CONCAT_WS('|',AFFICHENAME,ORGANNAME,USERID,KEYWORD,SECURITY,STATE,ISROUND) FROM AFFICHE"));
+            Assert.Contains(">note.txt</a>", _page);
+            fields[5] = "通知二";
+            fields[17] = "";
+            Send("FrmAffiche.aspx?AfficheId=", fields);
+            Assert.Equal("通知二|1", Sql("SELECT CONCAT_WS('|',MAX(AFFICHENAME),COUNT(*)) FROM AFFICHE"));
+            Assert.Equal(1L, Sql("SELECT COUNT(*) FROM ACCESSORYINFO"));
+
+            HttpResponseMessage download = Send("FrmAffiche.aspx?AfficheId=", "__EVENTTARGET", Target("lbtnFile"), "State", "rdbtnTrue");
+            Assert.Equal("hello", download.Content.ReadAsStringAsync().Result);
+            Assert.Equal("note.txt", download.Content.Headers.ContentDisposition.FileName);
+            string stored = Upload + Sql("SELECT ACCESSORYID FROM ACCESSORYINFO");
+            Assert.True(File.Exists(stored));
+            Send("FrmAffiche.aspx?AfficheId=", "__EVENTTARGET", Target("lbtnDel"), "State", "rdbtnTrue");
+            Assert.DoesNotContain("note.txt", _page);
+            Assert.Equal(0L, Sql("SELECT COUNT(*) FROM ACCESSORYINFO"));
+            Assert.False(File.Exists(stored));
+
+            Send("FrmAffiche.aspx?AfficheId=", "btnReturn.x", "1", "btnReturn.y", "1", "State", "rdbtnTrue");
+            Assert.Contains("name=\"txtAfficheName\" id", _page);
+            Send("FrmAffiche.aspx?AfficheId=", fields);
+            Assert.Equal(2L, Sql("SELECT COUNT(*) FROM AFFICHE"));
+        }
+
+        [Fact]
+        public void EditFillsTheFormAndUpdatesTheAnnouncement()
+        {
+            Add("e1", "旧名", "2026-05-01", "秘密", 0, 0);
+            Attach("f1", "e1");
+            Send("FrmAffiche.aspx?AfficheId=e1");
+            Assert.Contains("value=\"旧名\"", _page);
+            Assert.Contains("value=\"李四\"", _page);
+            Assert.Contains("value=\"2026-05-01\"", _page);
+            Assert.Contains("<option selected=\"selected\" value=\"秘密\">", _page);
+            Assert.Contains("value=\"rdbtnFalse\" checked", _page);
+            Assert.DoesNotContain("name=\"cbIsRound\" checked", _page);
+            Assert.Contains(">f1.txt</a>", _page);
+            Send("FrmAffiche.aspx?AfficheId=e1", "txtUserName", "李四", "txtAfficheDT", "2026-05-01", "txtAfficheName", "新名", "ddlSecurity", "秘密",
+                "txtKeyword", "词", "txtContent", "改", "State", "rdbtnFalse", "ImageButton1.x", "1", "ImageButton1.y", "1");
+            Assert.Equal("新名|秘密|0|0|1", Sql("SELECT CONCAT_WS('|',AFFICHENAME,SECURITY,STATE,ISROUND,COUNT(*)) FROM AFFICHE"));
         }
     }
 }
