@@ -65,7 +65,7 @@ namespace Affiche.Tests
                 }
                 response = _client.PostAsync(url, form).Result;
             }
-            if (response.Content.Headers.ContentType?.MediaType == "text/html")
+            if (response.StatusCode == HttpStatusCode.OK && response.Content.Headers.ContentType?.MediaType == "text/html")
                 _page = response.Content.ReadAsStringAsync().Result;
             return response;
         }
@@ -142,6 +142,62 @@ namespace Affiche.Tests
             Send("FrmAffiche.aspx?AfficheId=e1", "txtUserName", "李四", "txtAfficheDT", "2026-05-01", "txtAfficheName", "新名", "ddlSecurity", "秘密",
                 "txtKeyword", "词", "txtContent", "改", "State", "rdbtnFalse", "ImageButton1.x", "1", "ImageButton1.y", "1");
             Assert.Equal("新名|秘密|0|0|1", Sql("SELECT CONCAT_WS('|',AFFICHENAME,SECURITY,STATE,ISROUND,COUNT(*)) FROM AFFICHE"));
+        }
+
+        [Fact]
+        public void ExamineShowsTheAnnouncementAndDownloadsItsAttachment()
+        {
+            Add("v1", "查看", "2026-04-01");
+            Attach("f2", "v1");
+            Send("FrmAfficheExamine.aspx?Afficheid=v1");
+            foreach (string text in new[] { ">2026-04-01<", ">查看<", "内容v1</textarea>", ">词v1<", ">财务处<", ">李四<", ">f2.txt</a>" })
+                Assert.Contains(text, _page);
+            HttpResponseMessage download = Send("FrmAfficheExamine.aspx?Afficheid=v1", "__EVENTTARGET", Target("lbtnFile"));
+            Assert.Equal("bytes of f2", download.Content.ReadAsStringAsync().Result);
+            Assert.Equal(HttpStatusCode.OK, Send("FrmAfficheExamine.aspx?Afficheid=").StatusCode);
+            Assert.DoesNotContain("查看", _page);
+        }
+
+        [Fact]
+        public void SearchListsPublishedAndOwnDraftsNewestFirstAndFilters()
+        {
+            Add("s1", "甲", "2026-01-01");
+            Add("s2", "乙", "2026-03-01", state: 0, userId: "zhangsan");
+            Add("s3", "丙", "2026-02-01", state: 0);
+            Add("s4", "丁", "2026-04-01", "秘密");
+            Add("s5", "戊", "2026-02-01", "内部");
+            const string name = "LinkButton&#39;,&#39;&#39;\\)\">([^<]*)<";
+            Send("FrmAfficheSearch.aspx?RULEID=");
+            Assert.Equal(new[] { "乙", "戊", "甲" }, Names(name));
+            Send("FrmAfficheSearch.aspx?RULEID=", "txtDtBegin", "2026-01-15", "txtDtEnd", "2026-02-01", "ddlSecurity", "内部", "btnSearch.x", "1", "btnSearch.y", "1");
+            Assert.Equal(new[] { "戊" }, Names(name));
+            Send("FrmAfficheSearch.aspx?RULEID=", "txtDtBegin", "", "txtDtEnd", "", "ddlSecurity", "", "txtKeyword", "s1", "txtAffichename", "甲", "txtUseName", "李", "btnSearch.x", "1", "btnSearch.y", "1");
+            Assert.Equal(new[] { "甲" }, Names(name));
+
+            for (int i = 10; i < 21; i++)
+                Add("p" + i, "页" + i, "2025-12-" + i);
+            Send("FrmAfficheSearch.aspx?RULEID=", "txtKeyword", "", "txtAffichename", "", "txtUseName", "", "btnSearch.x", "1", "btnSearch.y", "1");
+            Send("FrmAfficheSearch.aspx?RULEID=", "__EVENTTARGET", "AspNetPager1", "__EVENTARGUMENT", "2");
+            Assert.Equal(new[] { "页14", "页13", "页12", "页11", "页10" }, Names(name));
+        }
+
+        [Fact]
+        public void ListOpensEditsAndDeletesAnnouncements()
+        {
+            Add("d1", "删", "2026-06-01");
+            Add("d2", "留", "2026-05-01");
+            Attach("f3", "d1");
+            Send("FrmAfficheSearch.aspx?RULEID=");
+            Assert.EndsWith("/FrmAfficheExamine.aspx?Afficheid=d1", Send("FrmAfficheSearch.aspx?RULEID=", "__EVENTTARGET", Target("LinkButton")).Headers.Location.ToString());
+            Assert.EndsWith("/FrmAffiche.aspx?Afficheid=d1", Send("FrmAfficheSearch.aspx?RULEID=", "__EVENTTARGET", Target("LinkButton2")).Headers.Location.ToString());
+            Send("FrmAfficheSearch.aspx?RULEID=", "__EVENTTARGET", Target("LinkButton3"));
+            Assert.Equal("d2", Sql("SELECT GROUP_CONCAT(AFFICHEID) FROM AFFICHE"));
+            Assert.Equal(0L, Sql("SELECT COUNT(*) FROM ACCESSORYINFO"));
+            Assert.False(File.Exists(Upload + "f3"));
+            Assert.DoesNotContain(">删<", _page);
+            Send("FrmAfficheSearch.aspx?RULEID=a");
+            Assert.Contains(">留<", _page);
+            Assert.DoesNotContain("LinkButton3", _page);
         }
     }
 }
