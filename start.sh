@@ -15,7 +15,9 @@ if [ -n "$FRESH" ] || ! mysql -e 'USE affiche' 2>/dev/null; then
 fi
 dotnet build src/WebRoot.csproj -nologo -v q
 pkill -f fastcgi-mono-server4 || true
-[ -f /tmp/affiche-nginx.pid ] && nginx -s stop -p "$PWD/src/" -c "$PWD/nginx.conf" 2>/dev/null || true
+nginx=$(cat /tmp/affiche-nginx.pid 2>/dev/null || true)
+[ -n "$nginx" ] && kill "$nginx" 2>/dev/null || true
+while pgrep -f fastcgi-mono-server4 >/dev/null || { [ -n "$nginx" ] && kill -0 "$nginx" 2>/dev/null; }; do sleep 0.2; done
 fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=unix:/tmp/affiche-fcgi.sock >/tmp/affiche-fcgi.log 2>&1 &
 nginx -p "$PWD/src/" -c "$PWD/nginx.conf"
 site=http://127.0.0.1:8080/Affiche
