@@ -4,7 +4,7 @@
 <head runat="server"><title>公告查询</title></head>
 <body>
     <form id="form1" runat="server">
-        <img id="IMG1" runat="server" src="../images/search.gif" alt="" />
+        <img id="IMG1" runat="server" src="../images/blank.gif" alt="" />
         日期 <asp:TextBox ID="txtDtBegin" runat="server" /> 至 <asp:TextBox ID="txtDtEnd" runat="server" />
         发布人 <asp:TextBox ID="txtUseName" runat="server" />
         名称 <asp:TextBox ID="txtAffichename" runat="server" />
