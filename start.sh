@@ -6,7 +6,8 @@ cd "$(dirname "$0")"
 command -v mcs fastcgi-mono-server4 nginx mysqld_safe >/dev/null || {
     apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel mono-fastcgi-server4 nginx-light mariadb-server
 }
-if ! mysqladmin ping >/dev/null 2>&1; then
+if [ "$(mysql -Nse 'SELECT @@lower_case_table_names' 2>/dev/null)" != 1 ]; then
+    mysqladmin shutdown 2>/dev/null || true
     mysqld_safe --lower_case_table_names=1 >/dev/null 2>&1 &
     until mysqladmin ping >/dev/null 2>&1; do sleep 1; done
 fi
