@@ -47,7 +47,7 @@ namespace WebRoot
 
         protected DataTable GetTableSchema(string table)
         {
-            return Select(table, "1", "0");
+            return Select(table, "1", "0");//1 = '0' 不成立：只取列
         }
 
         protected void Save(DataSet dataSet)

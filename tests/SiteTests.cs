@@ -99,6 +99,8 @@ namespace Affiche.Tests
             Assert.Contains("value=\"张三\"", _page);
             Assert.Contains("value=\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"", _page);
             Assert.Contains("<option value=\"秘密\">", _page);
+            Send("FrmAffiche.aspx?AfficheId=", "__EVENTTARGET", "rdbtnFalse", "State", "rdbtnFalse", "cbIsRound", "on");
+            Assert.DoesNotContain("name=\"cbIsRound\" checked", _page);
             string[] fields = { "txtUserName", "张三", "txtAfficheDT", "2026-12-01", "txtAfficheName", "通知", "ddlSecurity", "内部",
                 "txtKeyword", "会议", "txtContent", "明天开会", "State", "rdbtnTrue", "cbIsRound", "on", "file", "hello", "ImageButton1.x", "1", "ImageButton1.y", "1" };
             Send("FrmAffiche.aspx?AfficheId=", fields);
