@@ -61,6 +61,8 @@ namespace WebRoot
         protected DataTable FileUploads(HttpFileCollection files, string citationId)
         {
             DataTable table = GetTableSchema("ACCESSORYINFO");
+            string folder = ConfigurationManager.AppSettings["UploadFolder"];
+            Directory.CreateDirectory(Server.MapPath(folder));
             for (int i = 0; i < files.Count; i++)
             {
                 if (files[i].ContentLength == 0)
@@ -68,8 +70,7 @@ namespace WebRoot
                     continue;
                 }
                 string id = Guid.NewGuid().ToString("N");
-                string path = ConfigurationManager.AppSettings["UploadFolder"] + id;
-                Directory.CreateDirectory(Server.MapPath(ConfigurationManager.AppSettings["UploadFolder"]));
+                string path = folder + id;
                 files[i].SaveAs(Server.MapPath(path));
                 table.Rows.Add(id, citationId, Path.GetFileName(files[i].FileName), path);
             }
