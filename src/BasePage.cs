@@ -35,7 +35,8 @@ namespace WebRoot
             if (_securityLevels == null)
                 _securityLevels = GetDict(SecurityDictTypeId).Rows.Cast<DataRow>().Select(r => r["DICTNAME"].ToString()).ToList();
             security = security.Trim();
-            return security == "" || _securityLevels.IndexOf(security) <= _securityLevels.IndexOf(Session["Clearance"] as string);
+            int level = _securityLevels.IndexOf(security);
+            return security == "" || level >= 0 && level <= _securityLevels.IndexOf(Session["Clearance"] as string);
         }
 
         protected DataTable GetDict(string dictTypeId)

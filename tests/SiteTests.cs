@@ -88,14 +88,16 @@ namespace Affiche.Tests
             Add("a3", "秘", "2026-03-01", "秘密");
             Add("a4", "稿", "2026-03-01", state: 0);
             Add("a5", "静", "2026-03-01", isRound: 0);
+            Add("a6", "绝", "2026-03-01", "绝密");
+            Add("a7", "<i>斜", "2025-01-01");
             Send("Default.aspx");
-            Assert.Equal(new[] { "新", "旧" }, Names("new.gif' style='border:0px'/>([^&]*)&"));
+            Assert.Equal(new[] { "新", "旧", "&lt;i&gt;斜" }, Names("new.gif' style='border:0px'/>(.*?)&nbsp;"));
         }
 
         [Fact]
         public void PublishSavesOnceThenUpdatesWithItsAttachment()
         {
-            Send("FrmAffiche.aspx?AfficheId=");
+            Send("FrmAffiche.aspx");
             Assert.Contains("value=\"张三\"", _page);
             Assert.Contains("value=\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"", _page);
             Assert.Contains("<option value=\"秘密\">", _page);
@@ -131,56 +133,61 @@ namespace Affiche.Tests
         [Fact]
         public void EditFillsTheFormAndUpdatesTheAnnouncement()
         {
-            Add("e1", "旧名", "2026-05-01", "秘密", 0, 0);
+            Add("e1", "旧名", "2026-05-01", "内部", 0, 0);
+            Add("e2", "密", "2026-05-01", "秘密");
+            Assert.NotEqual(HttpStatusCode.OK, Send("FrmAffiche.aspx?AfficheId=e2").StatusCode);
             Attach("f1", "e1");
             Send("FrmAffiche.aspx?AfficheId=e1");
             Assert.Contains("value=\"旧名\"", _page);
             Assert.Contains("value=\"李四\"", _page);
             Assert.Contains("value=\"2026-05-01\"", _page);
-            Assert.Contains("<option selected=\"selected\" value=\"秘密\">", _page);
+            Assert.Contains("<option selected=\"selected\" value=\"内部\">", _page);
             Assert.Contains("value=\"rdbtnFalse\" checked", _page);
             Assert.DoesNotContain("name=\"cbIsRound\" checked", _page);
             Assert.Contains(">f1.txt</a>", _page);
             Send("FrmAffiche.aspx?AfficheId=e1", "txtUserName", "李四", "txtAfficheDT", "2026-05-01", "txtAfficheName", "新名", "ddlSecurity", "秘密",
                 "txtKeyword", "词", "txtContent", "改", "State", "rdbtnFalse", "ImageButton1.x", "1", "ImageButton1.y", "1");
-            Assert.Equal("新名|秘密|0|0|1", Sql("SELECT CONCAT_WS('|',AFFICHENAME,SECURITY,STATE,ISROUND,COUNT(*)) FROM AFFICHE"));
+            Assert.Equal("新名|秘密|0|0|1", Sql("SELECT CONCAT_WS('|',AFFICHENAME,SECURITY,STATE,ISROUND,COUNT(*)) FROM AFFICHE WHERE AFFICHEID<>'e2'"));
         }
 
         [Fact]
         public void ExamineShowsTheAnnouncementAndDownloadsItsAttachment()
         {
-            Add("v1", "查看", "2026-04-01");
+            Add("v1", "查<i>看", "2026-04-01");
+            Add("v2", "密", "2026-04-01", "秘密");
+            Assert.NotEqual(HttpStatusCode.OK, Send("FrmAfficheExamine.aspx?Afficheid=v2").StatusCode);
             Attach("f2", "v1");
             Send("FrmAfficheExamine.aspx?Afficheid=v1");
-            foreach (string text in new[] { ">2026-04-01<", ">查看<", "内容v1</textarea>", ">词v1<", ">财务处<", ">李四<", ">f2.txt</a>" })
+            foreach (string text in new[] { ">2026-04-01<", ">查&lt;i&gt;看<", "内容v1</textarea>", ">词v1<", ">财务处<", ">李四<", ">f2.txt</a>" })
                 Assert.Contains(text, _page);
             HttpResponseMessage download = Send("FrmAfficheExamine.aspx?Afficheid=v1", "__EVENTTARGET", Target("lbtnFile"));
             Assert.Equal("bytes of f2", download.Content.ReadAsStringAsync().Result);
-            Assert.Equal(HttpStatusCode.OK, Send("FrmAfficheExamine.aspx?Afficheid=").StatusCode);
-            Assert.DoesNotContain("查看", _page);
+            Assert.Equal(HttpStatusCode.OK, Send("FrmAfficheExamine.aspx").StatusCode);
+            Assert.DoesNotContain("内容v1", _page);
         }
 
         [Fact]
         public void SearchListsPublishedAndOwnDraftsNewestFirstAndFilters()
         {
-            Add("s1", "甲", "2026-01-01");
+            Add("s1", "甲<i>", "2026-01-01");
             Add("s2", "乙", "2026-03-01", state: 0, userId: "zhangsan");
             Add("s3", "丙", "2026-02-01", state: 0);
             Add("s4", "丁", "2026-04-01", "秘密");
             Add("s5", "戊", "2026-02-01", "内部");
             const string name = "LinkButton&#39;,&#39;&#39;\\)\">([^<]*)<";
-            Send("FrmAfficheSearch.aspx?RULEID=");
-            Assert.Equal(new[] { "乙", "戊", "甲" }, Names(name));
+            Send("FrmAfficheSearch.aspx");
+            Assert.Equal(new[] { "乙", "戊", "甲&lt;i&gt;" }, Names(name));
             Send("FrmAfficheSearch.aspx?RULEID=", "txtDtBegin", "2026-01-15", "txtDtEnd", "2026-02-01", "ddlSecurity", "内部", "btnSearch.x", "1", "btnSearch.y", "1");
             Assert.Equal(new[] { "戊" }, Names(name));
             Send("FrmAfficheSearch.aspx?RULEID=", "txtDtBegin", "", "txtDtEnd", "", "ddlSecurity", "", "txtKeyword", "s1", "txtAffichename", "甲", "txtUseName", "李", "btnSearch.x", "1", "btnSearch.y", "1");
-            Assert.Equal(new[] { "甲" }, Names(name));
+            Assert.Equal(new[] { "甲&lt;i&gt;" }, Names(name));
 
-            for (int i = 10; i < 21; i++)
+            for (int i = 10; i < 26; i++)
                 Add("p" + i, "页" + i, "2025-12-" + i);
             Send("FrmAfficheSearch.aspx?RULEID=", "txtKeyword", "", "txtAffichename", "", "txtUseName", "", "btnSearch.x", "1", "btnSearch.y", "1");
             Send("FrmAfficheSearch.aspx?RULEID=", "__EVENTTARGET", "AspNetPager1", "__EVENTARGUMENT", "2");
-            Assert.Equal(new[] { "页14", "页13", "页12", "页11", "页10" }, Names(name));
+            Assert.Equal(Enumerable.Range(10, 10).Reverse().Select(i => "页" + i), Names(name));
+            Assert.DoesNotContain("'AspNetPager1','3'", _page);
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace WebRoot
                         break;
                     }
 
-                    strContent = strContent + "<a href='" + "FrmAfficheExamine.aspx?Afficheid=" + dtTemp.Rows[i]["AfficheId"] + "' Target='Content' Style='font-size:12px' ><img src='../images/new.gif' style='border:0px'/>" + dtTemp.Rows[i]["AfficheName"].ToString() + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + "</a>";
+                    strContent = strContent + "<a href='" + "FrmAfficheExamine.aspx?Afficheid=" + dtTemp.Rows[i]["AfficheId"] + "' Target='Content' Style='font-size:12px' ><img src='../images/new.gif' style='border:0px'/>" + HttpUtility.HtmlEncode(dtTemp.Rows[i]["AfficheName"].ToString()) + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + "</a>";
 
                 }
                 Label1.Text = strContent;

@@ -22,7 +22,7 @@ namespace Affiche
                 txtUserName.Text = UserName;
                 txtAfficheDT.Text = DateTime.Now.ToString("yyyy-MM-dd");
                 txtOrganName.Text = OrgShortName;
-                if (Request.QueryString["AfficheId"].ToString().Trim() != "")
+                if ((Request.QueryString["AfficheId"] ?? "").Trim() != "")
                 {
                     SetPage(Request.QueryString["AfficheId"].ToString());
                     
@@ -124,6 +124,7 @@ namespace Affiche
         private void SetPage(string codeid)
         {
             afficheTable.Tables.Add(_affiche.GetAfficheByAfficheId(codeid));
+            if (!IsAbleRead(afficheTable.Tables["Affiche"].Rows[0]["SECURITY"].ToString())) throw new HttpException(403, "你没有此信息操作权限!");
             ViewState["Affiche"] = afficheTable;
             ViewState["id"] = afficheTable.Tables["Affiche"].Rows[0]["AFFICHEID"].ToString();
             txtOrganName.Text = afficheTable.Tables["Affiche"].Rows[0]["OrganName"].ToString();

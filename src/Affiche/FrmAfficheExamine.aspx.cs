@@ -16,7 +16,7 @@ namespace Affiche
         {
             if (!IsPostBack)
             {
-                if (Request.QueryString["Afficheid"].ToString()!="")
+                if ((Request.QueryString["Afficheid"] ?? "")!="")
                 {
                     Bind();
                 }
@@ -29,12 +29,13 @@ namespace Affiche
             string ruleid = Request.QueryString["Afficheid"].ToString();
             DataTable dt = _Affiches.GetAfficheByAfficheId(ruleid);
             DataRow dr = dt.Rows[0];
+            if (!IsAbleRead(dr["Security"].ToString())) throw new HttpException(403, "你没有此信息操作权限!");
             lblAfficheDT.Text = Convert.ToDateTime(dr["AfficheDT"]).ToString("yyyy-MM-dd");
-            lblAfficheName.Text = dr["AfficheName"].ToString();
+            lblAfficheName.Text = HttpUtility.HtmlEncode(dr["AfficheName"].ToString());
             txtContent.Text = dr["Content"].ToString();
-            lblKeyword.Text = dr["Keyword"].ToString();
-            lblOrganName.Text = dr["OrganName"].ToString();
-            lblUserName.Text = dr["UserName"].ToString();
+            lblKeyword.Text = HttpUtility.HtmlEncode(dr["Keyword"].ToString());
+            lblOrganName.Text = HttpUtility.HtmlEncode(dr["OrganName"].ToString());
+            lblUserName.Text = HttpUtility.HtmlEncode(dr["UserName"].ToString());
 
             ViewState["ACCESSORYINFO"] = GetAttachByCitationId(ruleid);
             gvAccessoryinfo.DataSource = ViewState["ACCESSORYINFO"];

@@ -14,7 +14,7 @@
         <asp:GridView ID="gvAffiche" runat="server" AutoGenerateColumns="false" OnRowCommand="gvAffiche_RowCommand" OnRowDataBound="gvAffiche_RowDataBound">
             <Columns>
                 <asp:TemplateField HeaderText="名称">
-                    <ItemTemplate><asp:LinkButton ID="LinkButton" runat="server" CommandName="See" CommandArgument='<%# Eval("AFFICHEID") %>' Text='<%# Eval("AFFICHENAME") %>' /></ItemTemplate>
+                    <ItemTemplate><asp:LinkButton ID="LinkButton" runat="server" CommandName="See" CommandArgument='<%# Eval("AFFICHEID") %>' Text='<%# HttpUtility.HtmlEncode(Eval("AFFICHENAME")) %>' /></ItemTemplate>
                 </asp:TemplateField>
                 <asp:BoundField DataField="AFFICHEDT" HeaderText="日期" DataFormatString="{0:yyyy-MM-dd}" />
                 <asp:BoundField DataField="ORGANNAME" HeaderText="单位" />

@@ -45,7 +45,7 @@ namespace Affiche
             dt.DefaultView.RowFilter = "USERID ='" + Userid + "' or STATE='" + 1 + "'";
             dt.DefaultView.Sort = "AFFICHEDT DESC";
             PagedDataSource ps = new PagedDataSource();
-            AspNetPager1.RecordCount = dt.Rows.Count;
+            AspNetPager1.RecordCount = dt.DefaultView.Count;
 
             ps.DataSource = dt.DefaultView;
             ps.AllowPaging = true;
@@ -53,7 +53,7 @@ namespace Affiche
             ps.PageSize = AspNetPager1.PageSize;
             gvAffiche.DataSource = ps;
             gvAffiche.DataBind();
-            if (Request.QueryString["RULEID"].ToString() == "a")
+            if (Request.QueryString["RULEID"] == "a")
             {
                 gvAffiche.Columns[6].Visible = false;
                 gvAffiche.Columns[7].Visible = false;
