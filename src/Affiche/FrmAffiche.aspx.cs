@@ -121,9 +121,9 @@ namespace Affiche
             gvAccessoryinfo.DataBind();
         }
 
-        private void SetPage(string codeid)
+        private void SetPage(string afficheId)
         {
-            afficheTable.Tables.Add(_affiche.GetAfficheByAfficheId(codeid));
+            afficheTable.Tables.Add(_affiche.GetAfficheByAfficheId(afficheId));
             if (!IsAbleRead(afficheTable.Tables["Affiche"].Rows[0]["SECURITY"].ToString())) throw new HttpException(403, "你没有此信息操作权限!");
             ViewState["Affiche"] = afficheTable;
             ViewState["id"] = afficheTable.Tables["Affiche"].Rows[0]["AFFICHEID"].ToString();

@@ -26,8 +26,8 @@ namespace Affiche
 
         private void Bind()
         {
-            string ruleid = Request.QueryString["Afficheid"].ToString();
-            DataTable dt = _Affiches.GetAfficheByAfficheId(ruleid);
+            string afficheId = Request.QueryString["Afficheid"].ToString();
+            DataTable dt = _Affiches.GetAfficheByAfficheId(afficheId);
             DataRow dr = dt.Rows[0];
             if (!IsAbleRead(dr["Security"].ToString())) throw new HttpException(403, "你没有此信息操作权限!");
             lblAfficheDT.Text = Convert.ToDateTime(dr["AfficheDT"]).ToString("yyyy-MM-dd");
@@ -37,7 +37,7 @@ namespace Affiche
             lblOrganName.Text = HttpUtility.HtmlEncode(dr["OrganName"].ToString());
             lblUserName.Text = HttpUtility.HtmlEncode(dr["UserName"].ToString());
 
-            ViewState["ACCESSORYINFO"] = GetAttachByCitationId(ruleid);
+            ViewState["ACCESSORYINFO"] = GetAttachByCitationId(afficheId);
             gvAccessoryinfo.DataSource = ViewState["ACCESSORYINFO"];
             gvAccessoryinfo.DataBind();
         }

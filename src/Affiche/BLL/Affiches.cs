@@ -52,7 +52,7 @@ namespace Affiche.BLL
         /// <param name="dtBegin"></param>
         /// <param name="dtEnd"></param>
         /// <returns></returns>
-        public DataTable GetAfficheBySearch(DateTime? dtBegin, DateTime? dtEnd, string affichename,string keyWord,string useName,string security)
+        public DataTable GetAfficheBySearch(DateTime? dtBegin, DateTime? dtEnd, string affichename,string keyWord,string userName,string security)
         {
             try
             {
@@ -73,9 +73,9 @@ namespace Affiche.BLL
                 {
                     listCondition.Add(new SmartDbParameter("keyWord", System.Data.DbType.String, keyWord, CompareType.FuzzyMatch));
                 }
-                if (!string.IsNullOrEmpty(useName))
+                if (!string.IsNullOrEmpty(userName))
                 {
-                    listCondition.Add(new SmartDbParameter("userName", System.Data.DbType.String, useName, CompareType.FuzzyMatch));
+                    listCondition.Add(new SmartDbParameter("userName", System.Data.DbType.String, userName, CompareType.FuzzyMatch));
                 }
                 if (!string.IsNullOrEmpty(security))
                 {
