@@ -42,7 +42,7 @@ namespace Affiche
             if (txtDtEnd.Text.Trim() != "") dtEnd = Convert.ToDateTime(txtDtEnd.Text.Trim());
 
             DataTable dt = _Affiches.GetAfficheBySearch(dtBegin, dtEnd, txtAffichename.Text, txtKeyword.Text, txtUseName.Text,ddlSecurity.SelectedValue);
-            dt.DefaultView.RowFilter = "USERID ='" + Userid + "' or STATE='" + 1 + "'";
+            dt.DefaultView.RowFilter = "USERID ='" + Userid + "' or STATE='1'";
             dt.DefaultView.Sort = "AFFICHEDT DESC";
             PagedDataSource ps = new PagedDataSource();
             AspNetPager1.RecordCount = dt.DefaultView.Count;
@@ -93,7 +93,6 @@ namespace Affiche
                     e.Row.Visible = false;
                     e.Row.Attributes.Add("onclick", "return alert('你没有此信息操作权限!')");
 
-                    Label l = e.Row.FindControl("Label2") as Label;
                     LinkButton l1 = e.Row.FindControl("LinkButton") as LinkButton;
                     LinkButton l2 = e.Row.FindControl("LinkButton2") as LinkButton;
                     LinkButton l3 = e.Row.FindControl("LinkButton3") as LinkButton;
